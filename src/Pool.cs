@@ -56,7 +56,7 @@ public class Pool : MonoBehaviour {
 	void CreateEnemy() {
 		Enemy e = Instantiate(enemyPrefabs[Random.Range(0, enemyPrefabs.Length)], transform);
 		idleEnemies.Add(e);
-		e.speed = e.type == Enemy.AntType.SHORT ? Game.Instance.geschwindigkeitGegner1 : Game.Instance.geschwindigkeitGegner2;
+		e.speed = e.type == Enemy.EnemyType.Enemy1 ? Game.Instance.geschwindigkeitGegner1 : Game.Instance.geschwindigkeitGegner2;
 		e.gameObject.SetActive(false);
 	}
 
