@@ -43,7 +43,11 @@ public class Sound : MonoBehaviour
         Instance = this;
 
         speakers = GetComponentsInChildren<AudioSource>();
+    }
 
+    // Start runs after every Awake, so Game.Awake has set musicOn by then.
+    void Start()
+    {
         if (musicClips.Length > 0 && musicOn)
             PlayMusic();
     }
