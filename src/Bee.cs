@@ -14,7 +14,7 @@ public class Bee : Enemy
         base.Init();
     }
 
-    public new void Shoot()
+    public override void Shoot()
     {
         base.Shoot();
         
