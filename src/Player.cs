@@ -156,9 +156,9 @@ public class Player : MonoBehaviour
         if (IsAlive())
         {
             Projectile p = c.collider.GetComponent<Projectile>();
-            // Anything without a Projectile component, or an enemy projectile, costs one point.
-            // The player's own shots are ignored.
-            if (!p || p.type == Pool.ProjectileType.Enemy)
+            // Anything without a Projectile component, or an enemy projectile or sting, costs one
+            // point. The player's own shots are ignored.
+            if (!p || p.type != Pool.ProjectileType.Player)
             {
                 SetHealth(health - 1);
                 
