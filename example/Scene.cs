@@ -13,7 +13,7 @@ public static class Scene
         Engine.Clear();
 
         Sound sound = Make<Sound>("Sound");
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 6; i++)
             Make<AudioSource>("Speaker", sound.transform);
         foreach (FieldInfo f in typeof(Sound).GetFields())
             if (f.FieldType == typeof(AudioClip))

@@ -52,7 +52,7 @@ public class Controls : MonoBehaviour
                 }
             }
         }
-        else if (KutiInput.GetKutiButtonDown(EKutiButton.P1_MID) && Menu.Instance.GetInMenuTime() > .5f)
+        else if (Menu.Instance.IsMenuActive() && KutiInput.GetKutiButtonDown(EKutiButton.P1_MID) && Menu.Instance.GetInMenuTime() > .5f)
         {
             Game.Instance.StartGame();
 

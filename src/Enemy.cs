@@ -79,12 +79,12 @@ public class Enemy : MonoBehaviour
                 Sound.Instance.PlaySoundEffect(Sound.Effect.Enemy1Shoot);
             else
                 Sound.Instance.PlaySoundEffect(Sound.Effect.Enemy2Shoot);
-        }
 
-        // Only a plain Enemy schedules its next shot here, after a random 1.2 to 2 s. Subclasses
-        // such as Bee get just the one timed shot from Init.
-        if (GetType() == typeof(Enemy))
-            Invoke(nameof(Shoot), Random.Range(shootIntervalRange.x, shootIntervalRange.y));
+            // Only an armed plain Enemy schedules its next shot here, after a shot, a random 1.2 to
+            // 2 s later. Subclasses such as Bee get just the one timed shot from Init.
+            if (GetType() == typeof(Enemy) && canShoot)
+                Invoke(nameof(Shoot), Random.Range(shootIntervalRange.x, shootIntervalRange.y));
+        }
     }
 
     public void SetAnchor(Vector2 a)
@@ -139,11 +139,11 @@ public class Enemy : MonoBehaviour
         {
             health--;
             
-            if (health <= 0)
+            if (health == 0)
             {
                 Die();
             }
-            else
+            else if (IsAlive())
             {
                 StartCoroutine(AnimateHit());
                 

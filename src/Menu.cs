@@ -127,7 +127,7 @@ public class Menu : MonoBehaviour
 
         timer = 0f;
 
-        Color fromColor = sr.color;
+        Color fromColor = msgSr.color;
         
         while (timer < fadeDuration)
         {

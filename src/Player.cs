@@ -35,6 +35,7 @@ public class Player : MonoBehaviour
     private Vector2 startPosition;
 
     private bool lockedControls;
+    private Coroutine healing;
     
     private void Awake()
     {
@@ -83,7 +84,9 @@ public class Player : MonoBehaviour
 
         SetHealth(maxHealth);
 
-        StartCoroutine(Heal());
+        if (healing != null)
+            StopCoroutine(healing);
+        healing = StartCoroutine(Heal());
     }
 
     public void SetXAnchor(float x) { xAnchor = Mathf.Clamp(x, -xLimit, xLimit); }
@@ -203,8 +206,8 @@ public class Player : MonoBehaviour
             yield return null;
         }
 
-        // Health is set directly to maxHealth when the animation ends.
-        health = maxHealth;
+        // Health, and its display, is set to maxHealth when the animation ends.
+        SetHealth(maxHealth);
         LockControls(false);
     }
 
@@ -266,7 +269,7 @@ public class Player : MonoBehaviour
             // While the ship stays alive, one point is restored every 5 s, up to maxHealth.
             yield return new WaitForSeconds(5f);
             
-            if (health < maxHealth)
+            if (IsAlive() && health < maxHealth)
                 SetHealth(health + 1);
         }
     }

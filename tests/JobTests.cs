@@ -196,6 +196,9 @@ public class JobTests
     public void PlayerTwoFiresAndSlidesEveryEnemy()
     {
         StartRound(true);
+        // Plain enemies unarmed: they fire only when player two makes them.
+        foreach (Enemy e in Pool.Instance.GetComponentsInChildren<Enemy>().Append(Pool.Instance.enemyPrefabs[0]))
+            e.canShoot = e is Bee;
         Enemy plain = Spawn<Enemy>(-3f, 6f);
         Bee bee = Spawn<Bee>(3f, 6f);
         Run(1.5f, P2_MID);
@@ -208,6 +211,8 @@ public class JobTests
         Assert.Equal(3f + bee.speed, Anchor(bee).x, 2);
         Run(1f, P2_RIGHT);
         Assert.Equal(-3f, Anchor(plain).x, 2);
+        Run(3f);
+        Assert.Equal(2, Times("gegner1Schuss").Length);
     }
 
     [Fact]
@@ -268,6 +273,8 @@ public class JobTests
         Assert.False(Game.Instance.IsGameRunning());
         Assert.Single(Times("spielVerloren"));
         ShowsMenuWith("lost");
+        Run(5f);
+        Assert.False(Player.Instance.IsAlive());
     }
 
     [Fact]
@@ -283,6 +290,15 @@ public class JobTests
         ShowsMenuWith("win");
         Run(1.5f);
         Assert.Equal(8f, Player.Instance.transform.position.y, 1);
+
+        // The next round's ship, hit to one point between heals, heals one point in 5 s, not one for each round begun.
+        Run(.1f, P1_MID);
+        Run(1.7f);
+        HitShip(Pool.ProjectileType.Enemy);
+        HitShip(Pool.ProjectileType.Enemy);
+        Assert.Equal(1, Player.Instance.health);
+        Run(5f);
+        Assert.Equal(2, Player.Instance.health);
     }
 
     [Fact]
