@@ -80,8 +80,8 @@ public class Enemy : MonoBehaviour
             else
                 Sound.Instance.PlaySoundEffect(Sound.Effect.Enemy2Shoot);
 
-            // Only an armed plain Enemy schedules its next shot here, after a shot, a random 1.2 to
-            // 2 s later. Subclasses such as Bee get just the one timed shot from Init.
+            // After a shot, only an armed plain Enemy schedules its next one, a random 1.2 to 2 s
+            // later. Subclasses such as Bee get just the one timed shot from Init.
             if (GetType() == typeof(Enemy) && canShoot)
                 Invoke(nameof(Shoot), Random.Range(shootIntervalRange.x, shootIntervalRange.y));
         }
