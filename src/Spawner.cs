@@ -27,14 +27,14 @@ public class Spawner : MonoBehaviour {
 	public void CreateRandomSpawnPattern()
 	{
 		float[] times = new float[100];
-		int[] ammo = new int[100];
+		int[] enemyCounts = new int[100];
 		float currentTime = 0;
 		int index = 0;
 		while (currentTime < Game.Instance.spieldauer - 6)
 		{
 			currentTime += Random.Range(0.9f, Mathf.Min(4.2f, Game.Instance.spieldauer - currentTime));
 			times[index] = currentTime;
-			ammo[index] = Random.Range(1, Mathf.CeilToInt(Mathf.Sqrt(currentTime * 0.7f)));
+			enemyCounts[index] = Random.Range(1, Mathf.CeilToInt(Mathf.Sqrt(currentTime * 0.7f)));
 			index++;
 		}
 
@@ -43,7 +43,7 @@ public class Spawner : MonoBehaviour {
 		for (int i = 0; i < index; i++)
 		{
 			spawnTimes[i] = times[i];
-			spawnPattern[i] = ammo[i];
+			spawnPattern[i] = enemyCounts[i];
 		}
 	}
 
