@@ -12,6 +12,6 @@ public class Scrolling : MonoBehaviour {
 	}
 	
 	public void UpdateScrollProgress(float progress) {
-		transform.position = (Vector3)Vector2.up * Mathf.Lerp(scrollYRange.x, scrollYRange.y, progress);
+		transform.position = Vector2.up * Mathf.Lerp(scrollYRange.x, scrollYRange.y, progress);
 	}
 }
